@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace mset
+{
+	// Corners.
+	public enum Corner { TopLeft, TopRight, BottomLeft, BottomRight };
+}
