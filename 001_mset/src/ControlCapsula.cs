@@ -17,6 +17,7 @@ public class ControlCapsula : MonoBehaviour {
 	void Start () {
 
 		StartCoroutine (oscuridad_inicial());
+		StartCoroutine (permanencia_escena());
 
 
 	}
