@@ -1,9 +1,12 @@
 // The host's part for one scene, as the Unity player would load it: the lobby is built in code,
 // then about four seconds of frames are played at 30 a second.
 using System;
+using com.ralbeza.movietexture;
+using RalneRia.MovieTexture;
 using UnityEngine;
 
 Application.LoadLevel("Torlefen Lobby");
+Application.platform = RuntimePlatform.Android;
 
 var camara = new GameObject("camara");
 camara.AddComponent<Camera>();
@@ -27,5 +30,17 @@ fade.AddComponent<Renderer>();
 fade.AddComponent<Fade_in>();
 fade.AddComponent<Fade_out>();
 
-Host.Play(4);
+// A movie screen, played through the Android back end on the stand-in of its Java side.
+var pantalla = new GameObject("pantalla");
+pantalla.AddComponent<Renderer>();
+var pelicula = pantalla.AddComponent<MovieTextureComponent>();
+pelicula.relativeFilePathFromStreamingAssets = "movie.mp4";
+pelicula.javaObject = new Facade();
+
+for (int frame = 1; frame <= 120; frame++)
+{
+	Host.Frame(1f / 30);
+	if (frame % 15 == 0)
+		Console.WriteLine($"Movie: playing {pelicula.player.IsPlaying(pelicula.nativeTextureID)}, at {pelicula.player.GetCurrentTimeMS(pelicula.nativeTextureID)} ms");
+}
 Console.WriteLine("Loaded scene: " + Application.loadedLevelName);

@@ -172,9 +172,7 @@ namespace RalneRia.MovieTexture {
 			if( null != RalneRiaMovieTextureJavaProxy.Instance ().javaObject ) {
 				return RalneRiaMovieTextureJavaProxy.Instance ().javaObject.Call<bool> ("IsLooping", nativeTextureID_);
 			}
-			// The fallback for looping calls base.IsPaused, so with no Java object this returns
-			// the base paused state.
-			return base.IsPaused( nativeTextureID_ );
+			return base.IsLooping( nativeTextureID_ );
 		}
 		
 		/// <summary>
