@@ -139,6 +139,14 @@ public class MovieTextureTests : Escena
 		Assert.Contains("FAILED_EXCEPTION", Log(() => Host.Frame(0.1f)));
 		Assert.False(alone.player.IsPlaying(alone.nativeTextureID) || alone.player.IsPaused(alone.nativeTextureID));
 		Assert.Equal(0, alone.player.GetDurationTimeMS(alone.nativeTextureID));
+		// A load retried from its own callback, and Play again with no proxy, register anew.
+		int tries = 0;
+		DelegateOnLoadCompleted retry = null;
+		retry = (i, r, d) => { if (++tries < 2) alone.player.LoadAsync(i, "movie.mp4", retry); };
+		alone.player.LoadAsync(alone.nativeTextureID, "movie.mp4", retry);
+		Assert.Equal(2, tries);
+		alone.player.Play(alone.nativeTextureID, delegate { });
+		alone.player.Play(alone.nativeTextureID, delegate { });
 		Object.Destroy(alone.gameObject);
 
 		var proxy = new EditorProxy();
@@ -155,6 +163,9 @@ public class MovieTextureTests : Escena
 		Assert.Equal(3000, player.GetDurationTimeMS(id));
 		Assert.Equal(1200, player.GetCurrentTimeMS(id));
 		Assert.Contains("play completed", Log(() => proxy.played(id, CompletedType.COMPLETED)));
+		// A completion may play the movie again.
+		player.Play(id, (i, c) => player.Play(i, delegate { }));
+		proxy.played(id, CompletedType.COMPLETED);
 		Object.Destroy(movie.gameObject);
 		Host.Frame(0.1f);
 		Assert.Equal(new[] { "Bind", "Pause", "Resume", "SetVolume", "SetLooping", "Stop" }, proxy.calls);
@@ -182,5 +193,11 @@ public class MovieTextureTests : Escena
 		Assert.Contains("Error", Log(() => proxy.SendMessage("_OnResponse", "not json")));
 		proxy.SendMessage("_OnResponse", "{\"MethodIDType\":0,\"NativeTextureID\":7,\"Result\":9}");
 		Assert.Equal(new[] { ResultType.FAILED_EXCEPTION }, results);
+
+		// A callback may load or play the same ID again.
+		player.LoadAsync(7, "movie.mp4", (id, result, description) => player.LoadAsync(id, "movie.mp4", delegate { }));
+		Assert.DoesNotContain("Error", Log(() => proxy.SendMessage("_OnResponse", "{\"MethodIDType\":0,\"NativeTextureID\":7,\"Result\":0}")));
+		player.Play(8, (id, completed) => player.Play(id, delegate { }));
+		Assert.DoesNotContain("Error", Log(() => proxy.SendMessage("_OnResponse", "{\"MethodIDType\":1,\"NativeTextureID\":8,\"CompletedType\":0}")));
 	}
 }

@@ -104,6 +104,11 @@ public class MsetTests : Escena
 		Assert.False(Resaltado(objeto));
 		Assert.Equal(1f, musica.volume);
 		Assert.Single(camara.GetComponent<AudioSource>().played);
+
+		// An object with no clip of its name leaves the volumes as they were.
+		Seleccionable("Martillo", new Vector3(5, 0, 0));
+		Host.Play(2.1f);
+		Assert.Equal(1f, musica.volume);
 	}
 
 	[Fact]
@@ -213,10 +218,12 @@ public class MsetTests : Escena
 		golpe.AddComponent<efectoSonido>();
 		Host.Frame(0.1f);
 
-		foreach (var nombre in new[] { "lata", "piedra", "lata" })
+		// A can that has scored does not score or sound again.
+		var lata = Objeto("lata");
+		foreach (var objeto in new[] { lata, Objeto("piedra"), Objeto("lata"), lata })
 		{
-			marcador.SendMessage("OnCollisionEnter", new Collision(Objeto(nombre)));
-			golpe.SendMessage("OnCollisionEnter", new Collision(Objeto(nombre)));
+			golpe.SendMessage("OnCollisionEnter", new Collision(objeto));
+			marcador.SendMessage("OnCollisionEnter", new Collision(objeto));
 		}
 		Assert.Equal("2", marcador.GetComponent<puntaje>().Tex.text);
 		Assert.Equal(2, sonido.played.Count);

@@ -44,6 +44,8 @@ public class RutaTests : Escena
 		// Any other mode stops at the end.
 		Cerca(new Vector3(3, 1, 0), ruta.Posicion(4, 0));
 		Cerca(new Vector3(3, 4, 0), ruta.Posicion(7, 5));
+		// Summed segment by segment, this path falls just short of its length.
+		Cerca(new Vector3(2, 2, 0), Ruta(new Vector3(9, 9, 0), new Vector3(9, 6, 0), new Vector3(2, 2, 0)).Posicion(100, 0));
 
 		Cerca(Vector3.zero, Ruta().Posicion(5));
 		Cerca(new Vector3(2, 2, 2), Ruta(new Vector3(2, 2, 2)).Posicion(5, 2));

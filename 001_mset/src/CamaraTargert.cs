@@ -67,7 +67,7 @@ public class CamaraTargert : MonoBehaviour {
 										// MyMethod clears bandera before its first yield, so the
 										// restore below is skipped and volumes stay dimmed until
 										// the clip ends.
-										StartCoroutine(MyMethod(o,sonido));
+										if(sonido != null) StartCoroutine(MyMethod(o,sonido));
 										}
 									
 									print("TIEMPO: "+Time.deltaTime);

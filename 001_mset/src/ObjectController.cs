@@ -72,9 +72,9 @@ public class ObjectController : MonoBehaviour {
 
 		if(!visible && nuevo!=null && corona!=null ){
 
-				// Finds the crown by Unity's default "(Clone)" name. Once it is destroyed, nuevo
-				// reads as null and the next selection spawns a new one.
-				Destroy(GameObject.Find (corona.name+"(Clone)"));
+				// Once this object's crown is destroyed, nuevo reads as null and the next selection
+				// spawns a new one.
+				Destroy(nuevo);
 
 				if(GetComponent("Halo")!=null){
 

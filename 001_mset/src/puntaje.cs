@@ -17,10 +17,11 @@ public class puntaje : MonoBehaviour {
 	void OnCollisionEnter(Collision collision){
 	
 			if(collision.gameObject.name == "lata"){
-				// Each hit by an object named "lata" adds a point and shows the total.
+				// Each hit by an object named "lata" adds a point and shows the total; the can is
+				// renamed so that it scores once.
 				puntos++;
 				Tex.text = puntos.ToString();
-				collider.gameObject.name = "latabotada";
+				collision.gameObject.name = "latabotada";
 				hit.Play();
 			}
 	}

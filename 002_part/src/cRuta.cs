@@ -155,11 +155,12 @@ public class cRuta : MonoBehaviour
         var distNodo = 0.0f;
         var posicion = default(Vector3);
 
-        // Only open segments are walked; dist is clamped to dRuta by the caller.
+        // Only open segments are walked; dist is clamped to dRuta by the caller, and the last
+        // segment takes what rounding leaves.
         for (i = 0; i < nNodo - 1; i++)
         {
             distNodo += Distancia[i];
-            if (distNodo >= dist)
+            if (distNodo >= dist || i == nNodo - 2)
             {
                 distNodo -= Distancia[i];
                 distNodo = dist - distNodo;

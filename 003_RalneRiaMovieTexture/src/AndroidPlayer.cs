@@ -231,10 +231,10 @@ namespace RalneRia.MovieTexture {
 					// A reply with no registered callback, such as one for a Stop-ed load, is
 					// dropped without error.
 					if( _loadCompletedDelegateDic.TryGetValue( nativeTexutreID, out dele ) ){
-						// The callback runs before its entry is removed; if it throws, the entry
-						// stays and the next LoadAsync for this ID will fail on Add.
-						dele( nativeTexutreID, movieTextureResult, description );
+						// The entry is removed before the callback runs, so the callback may load
+						// this ID again.
 						_loadCompletedDelegateDic.Remove( nativeTexutreID );
+						dele( nativeTexutreID, movieTextureResult, description );
 					}
 				}break;
 				case PluginDefine.MethodIDType.AU_PLAY_COMPLETED:{
@@ -245,8 +245,8 @@ namespace RalneRia.MovieTexture {
 					
 					DelegateOnPlayCompleted dele = null;
 					if( _playCompletedDelegateDic.TryGetValue( nativeTexutreID, out dele ) ){
-						dele( nativeTexutreID, playCompentedType );
 						_playCompletedDelegateDic.Remove( nativeTexutreID );
+						dele( nativeTexutreID, playCompentedType );
 					}
 				}break;
 				}

@@ -36,18 +36,17 @@ namespace RalneRia.MovieTexture{
 		private void _HandleOnLoadCompleted(int nativeTextureID_, AbstractMovieTextureComponent.ResultType resultType_, string description_ ){
 			DelegateOnLoadCompleted dele = null;
 			if( _loadCompletedDelegateDic.TryGetValue( nativeTextureID_, out dele ) ){
-				dele( nativeTextureID_, resultType_, description_ );
 				_loadCompletedDelegateDic.Remove( nativeTextureID_ );
+				dele( nativeTextureID_, resultType_, description_ );
 			}
 		}
 		
 		public override void Play( int nativeTextureID_, DelegateOnPlayCompleted delegateCompleted_ ){
 			DLog.Log( string.Format( "DefaultPlayer::Play(nativeTextureID_:{0})", nativeTextureID_ ) );
-			// Unlike LoadAsync there is no failure path: with no proxy the callback is stored but
-			// never invoked, and the next Play for this ID throws on Add.
-			_playCompletedDelegateDic.Add( nativeTextureID_, delegateCompleted_ );
-			
+			// Unlike LoadAsync there is no failure path: with no proxy nothing is played and no
+			// callback is stored.
 			if(_editorMovieTexture != null){
+				_playCompletedDelegateDic.Add( nativeTextureID_, delegateCompleted_ );
 				_editorMovieTexture.Play (nativeTextureID_, _HandleOnPlayCompleted);
 			}
 		}
@@ -58,8 +57,8 @@ namespace RalneRia.MovieTexture{
 		private void _HandleOnPlayCompleted( int nativeTexutreID_, AbstractMovieTextureComponent.CompletedType playCompletedType_ ){
 			DelegateOnPlayCompleted dele = null;
 			if( _playCompletedDelegateDic.TryGetValue( nativeTexutreID_, out dele ) ){
-				dele( nativeTexutreID_, (int)playCompletedType_ );
 				_playCompletedDelegateDic.Remove( nativeTexutreID_ );
+				dele( nativeTexutreID_, (int)playCompletedType_ );
 			}
 		}
 		
