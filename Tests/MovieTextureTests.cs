@@ -109,6 +109,11 @@ public class MovieTextureTests : Escena
 		var movie = Screen(RuntimePlatform.IPhonePlayer);
 		Assert.IsType<IOSPlayer>(PlayerFactory.InstantiatePlayer());
 		PlaysToTheEnd(movie);
+		// A callback may play or load the same ID again.
+		AbstractPlayer player = movie.player;
+		player.Play(movie.nativeTextureID, (id, completed) => player.Play(id, delegate { }));
+		Assert.DoesNotContain("Error", Log(() => Host.Play(0.5f)));
+		Assert.DoesNotContain("Error", Log(() => player.LoadAsync(movie.nativeTextureID, "none.mp4", (id, result, description) => player.LoadAsync(id, "none.mp4", delegate { }))));
 		Screen(RuntimePlatform.IPhonePlayer, "none.mp4");
 		Assert.Contains("FAILED_FILE_NOT_EXIST", Log(() => Host.Frame(0.1f)));
 	}

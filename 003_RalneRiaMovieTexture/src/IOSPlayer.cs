@@ -162,8 +162,8 @@ namespace RalneRia.MovieTexture {
 			try{
 				DelegateOnLoadCompleted dele = null;
 				if( _loadCompletedDelegateDic.TryGetValue( nativeTextureID_, out dele ) ){
-					dele( nativeTextureID_, _IOSResultToMovieTextureResult( (PluginDefine.ResultType)result_ ), description_ );
 					_loadCompletedDelegateDic.Remove( nativeTextureID_ );
+					dele( nativeTextureID_, _IOSResultToMovieTextureResult( (PluginDefine.ResultType)result_ ), description_ );
 				}
 			}catch( Exception e ){
 				DLog.Error( "_HandleOnLoadCompleted : " + e.ToString() );
@@ -175,8 +175,8 @@ namespace RalneRia.MovieTexture {
 			try{
 				DelegateOnPlayCompleted dele = null;
 				if( _playCompletedDelegateDic.TryGetValue( nativeTextureID_, out dele ) ){
-					dele( nativeTextureID_, completedType_ );
 					_playCompletedDelegateDic.Remove( nativeTextureID_ );
+					dele( nativeTextureID_, completedType_ );
 				}
 			}catch( Exception e ){
 				DLog.Error( "_HandleOnPlayCompleted : " + e.ToString() );
