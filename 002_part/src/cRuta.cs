@@ -21,32 +21,21 @@ public class cRuta : MonoBehaviour
         {
             Nodo = new Vector3[nNodo];
 
-            var enumerator1 = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(
-                gameObject.transform);
-
-            while (enumerator1.MoveNext())
+            foreach (Transform nodo in gameObject.transform)
             {
-                var nodo = (Transform)enumerator1.Current;
                 // Child names must parse as integers below the child count, or int.Parse or the
                 // index throws.
                 Nodo[int.Parse(nodo.name)] = nodo.position;
 
-                UnityScript.Lang.UnityRuntimeServices.Update(
-                    enumerator1, nodo);
-
                 // Markers are destroyed after their position is copied, so the path cannot be
                 // rebuilt later.
                 Destroy(nodo.gameObject);
-                UnityScript.Lang.UnityRuntimeServices.Update(
-                    enumerator1, nodo);
             }
 
             if (nNodo > 1)
             {
-                var i = default(int);
-
                 Distancia = new float[nNodo];
-                for (i = 0; i < nNodo; i++)
+                for (var i = 0; i < nNodo; i++)
                 {
                     // The last segment closes the loop back to node 0, so Distancia has one entry
                     // per node.
@@ -67,10 +56,10 @@ public class cRuta : MonoBehaviour
 
     public virtual Vector3 RutaBucle(float dist)
     {
-        var i = default(int);
+        int i;
 
         var distNodo = 0.0f;
-        var posicion = default(Vector3);
+        Vector3 posicion;
 
         for (i = 0; i < nNodo; i++)
         {
@@ -100,14 +89,14 @@ public class cRuta : MonoBehaviour
 
     public virtual Vector3 RutaPingPong(float dist)
     {
-        var i = default(int);
+        int i;
 
         var distNodo = 0.0f;
         // Even cycles walk forward, odd cycles walk backward. Example: dRuta 10, dist 25 gives
         // cycle 2, forward 5.
         var ciclo = Mathf.FloorToInt(dist / dRuta);
         var distRestante = dist % dRuta;
-        var posicion = default(Vector3);
+        Vector3 posicion;
 
         if (ciclo % 2 == 0)
         {
@@ -150,10 +139,10 @@ public class cRuta : MonoBehaviour
 
     public virtual Vector3 RutaUnaVez(float dist)
     {
-        var i = default(int);
+        int i;
 
         var distNodo = 0.0f;
-        var posicion = default(Vector3);
+        Vector3 posicion;
 
         // Only open segments are walked; dist is clamped to dRuta by the caller, and the last
         // segment takes what rounding leaves.
@@ -188,7 +177,7 @@ public class cRuta : MonoBehaviour
     /// </summary>
     public virtual Vector3 Posicion(float distancia, int modo)
     {
-        var posicion = default(Vector3);
+        Vector3 posicion;
 
         if (nNodo == 0)
             posicion = Vector3.zero;

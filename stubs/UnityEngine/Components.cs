@@ -190,14 +190,3 @@ namespace AOT
 		public MonoPInvokeCallbackAttribute(Type type) { }
 	}
 }
-
-namespace UnityScript.Lang
-{
-	// Stand-in for UnityScript's runtime helpers, which scripts converted from UnityScript call.
-	public static class UnityRuntimeServices
-	{
-		public static System.Collections.IEnumerator GetEnumerator(object obj) => ((System.Collections.IEnumerable)obj).GetEnumerator();
-		// A transform's children are references: there is nothing to write back.
-		public static void Update(System.Collections.IEnumerator e, object value) { }
-	}
-}
