@@ -15,7 +15,7 @@ public class CamaraTargert : MonoBehaviour {
 	private bool seleccionloby = true;
 
 	private bool bandera = true;
-	private bool b0 = true;
+	private bool contarSegundos = true;
 
 	void Start () {
 
@@ -43,7 +43,7 @@ public class CamaraTargert : MonoBehaviour {
 							// Must be called every frame, because ObjectController clears its
 							// highlight each frame unless held.
 							o.seleccionHalo();		
-							if(b0){
+							if(contarSegundos){
 									segundos +=	Time.deltaTime;
 								}
 
@@ -64,10 +64,10 @@ public class CamaraTargert : MonoBehaviour {
 												a.volume = 0.1f;
 											}
 										sonido = saber_audio(o,audioList);	
-										// MyMethod clears bandera before its first yield, so the
+										// ReproducirAudio clears bandera before its first yield, so the
 										// restore below is skipped and volumes stay dimmed until
 										// the clip ends.
-										if(sonido != null) StartCoroutine(MyMethod(o,sonido));
+										if(sonido != null) StartCoroutine(ReproducirAudio(o,sonido));
 										}
 									
 									print("TIEMPO: "+Time.deltaTime);
@@ -93,7 +93,7 @@ public class CamaraTargert : MonoBehaviour {
 	}
 
 	
-	IEnumerator MyMethod(ObjectController hc,AudioClip sonido) {
+	IEnumerator ReproducirAudio(ObjectController hc,AudioClip sonido) {
 		bandera = false;
 		AudioSource vol = GetComponent<AudioSource>();
 		vol.volume = 1f;

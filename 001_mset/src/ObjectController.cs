@@ -17,7 +17,7 @@ public class ObjectController : MonoBehaviour {
 
 	private Behaviour halo;
 	private bool seleccionado;
-	private Quaternion root = Quaternion.identity;
+	private Quaternion rotacion = Quaternion.identity;
 
 
 	private bool mantener;
@@ -63,7 +63,7 @@ public class ObjectController : MonoBehaviour {
 				posicion.y = tempLocal;
 				print(posicion);
 
-				nuevo = Instantiate(corona,posicion,root)as GameObject;
+				nuevo = Instantiate(corona,posicion,rotacion)as GameObject;
 
 				if(GetComponent("Halo")!=null){
 						halo.enabled = true;

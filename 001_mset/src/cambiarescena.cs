@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class cambiarescena : MonoBehaviour {
 
-	private bool b= true;
+	private bool primerClic= true;
 
 	void Start () {
 	
@@ -14,13 +14,13 @@ public class cambiarescena : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// b lets only the first click load scene index 1.
+	/// primerClic lets only the first click load scene index 1.
 	/// </summary>
 	public void OnClickButton(){
-			if(b){
+			if(primerClic){
 			Application.LoadLevel(1);
 			}
-			b = false;
+			primerClic = false;
 	}
 
 }
