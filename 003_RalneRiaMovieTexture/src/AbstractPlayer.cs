@@ -12,7 +12,7 @@ namespace RalneRia.MovieTexture{
 		#region Methods every back end implements
 		public abstract void Initialize( IJavaObject javaObject_, IEditorMovieTextureProxy editorMovieTexture_ );
 		public abstract void BindRenderTarget( int nativeTextureID_, AbstractMovieTextureComponent ownedMovieTextureComponent_, Material targetMaterial_ );
-		public abstract void LoadAsync( int nativeTextureID_, string relativeFilePathEFromStreamingAssets_, DelegateOnLoadCompleted delegateCompleted_ );
+		public abstract void LoadAsync( int nativeTextureID_, string relativeFilePathFromStreamingAssets_, DelegateOnLoadCompleted delegateCompleted_ );
 		public abstract void Play( int nativeTextureID_, DelegateOnPlayCompleted delegateCompleted_ );
 		public abstract void Stop( int nativeTextureID_ );
 		public abstract void Pause( int nativeTextureID_ );

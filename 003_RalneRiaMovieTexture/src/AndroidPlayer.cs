@@ -25,7 +25,7 @@ namespace RalneRia.MovieTexture {
 		}
 		
 		public override void Terminate(){
-			DLog.Log( string.Format( "AndroidPlayer::Terminate()" ) );
+			DLog.Log( "AndroidPlayer::Terminate()" );
 			
 			RalneRiaMovieTextureJavaProxy.Instance ().Terminate ();
 		}
@@ -49,15 +49,15 @@ namespace RalneRia.MovieTexture {
 
 		public override void LoadAsync(
 			int nativeTextureID_,
-			string relativeFilePathEFromStreamingAssets_,
+			string relativeFilePathFromStreamingAssets_,
 			DelegateOnLoadCompleted delegateCompleted_ ){
-			DLog.Log( string.Format( "AndroidPlayer::LoadAsync(nativeTextureID_:{0}, path:{1})", nativeTextureID_, relativeFilePathEFromStreamingAssets_ ) );
+			DLog.Log( string.Format( "AndroidPlayer::LoadAsync(nativeTextureID_:{0}, path:{1})", nativeTextureID_, relativeFilePathFromStreamingAssets_ ) );
 			if( null != RalneRiaMovieTextureJavaProxy.Instance().javaObject ){
 				// Dictionary.Add throws if a load callback is already pending for this ID, so a
 				// second LoadAsync before the first completes fails here, before the Java call is
 				// made.
 				_loadCompletedDelegateDic.Add( nativeTextureID_, delegateCompleted_ );
-				RalneRiaMovieTextureJavaProxy.Instance().javaObject.Call( "LoadAsync", nativeTextureID_, relativeFilePathEFromStreamingAssets_ );
+				RalneRiaMovieTextureJavaProxy.Instance().javaObject.Call( "LoadAsync", nativeTextureID_, relativeFilePathFromStreamingAssets_ );
 			}
 		}
 
@@ -220,33 +220,33 @@ namespace RalneRia.MovieTexture {
 				DLog.Log( string.Format( "AndroidPlayer::_HandleOnResponse {0}", methodIDType.ToString() ) );
 				switch( methodIDType ){
 				case PluginDefine.MethodIDType.AU_RESPONSE_LOAD_ASYNC:{
-					int nativeTexutreID = n[ "NativeTextureID" ].AsInt;
+					int nativeTextureID = n[ "NativeTextureID" ].AsInt;
 					PluginDefine.ResultType result = (PluginDefine.ResultType)n[ "Result" ].AsInt;
 					
 					AbstractMovieTextureComponent.ResultType movieTextureResult = _AndroidResultToMovieTextureResult( result );
 					
-					string description = (string)n["ResultDescription"];
+					string description = n["ResultDescription"];
 					
 					DelegateOnLoadCompleted dele = null;
 					// A reply with no registered callback, such as one for a Stop-ed load, is
 					// dropped without error.
-					if( _loadCompletedDelegateDic.TryGetValue( nativeTexutreID, out dele ) ){
+					if( _loadCompletedDelegateDic.TryGetValue( nativeTextureID, out dele ) ){
 						// The entry is removed before the callback runs, so the callback may load
 						// this ID again.
-						_loadCompletedDelegateDic.Remove( nativeTexutreID );
-						dele( nativeTexutreID, movieTextureResult, description );
+						_loadCompletedDelegateDic.Remove( nativeTextureID );
+						dele( nativeTextureID, movieTextureResult, description );
 					}
 				}break;
 				case PluginDefine.MethodIDType.AU_PLAY_COMPLETED:{
-					int nativeTexutreID = n[ "NativeTextureID" ].AsInt;
+					int nativeTextureID = n[ "NativeTextureID" ].AsInt;
 					// The completed type is forwarded as a raw int, not mapped to the component's
 					// CompletedType.
-					int playCompentedType = n[ "CompletedType" ].AsInt;
+					int playCompletedType = n[ "CompletedType" ].AsInt;
 					
 					DelegateOnPlayCompleted dele = null;
-					if( _playCompletedDelegateDic.TryGetValue( nativeTexutreID, out dele ) ){
-						_playCompletedDelegateDic.Remove( nativeTexutreID );
-						dele( nativeTexutreID, playCompentedType );
+					if( _playCompletedDelegateDic.TryGetValue( nativeTextureID, out dele ) ){
+						_playCompletedDelegateDic.Remove( nativeTextureID );
+						dele( nativeTextureID, playCompletedType );
 					}
 				}break;
 				}

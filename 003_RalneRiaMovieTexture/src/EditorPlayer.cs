@@ -18,8 +18,8 @@ namespace RalneRia.MovieTexture{
 			_editorMovieTexture = editorMovieTexture_;
 		}
 		
-		public override void LoadAsync ( int nativeTextureID_, string relativeFilePathEFromStreamingAssets_, DelegateOnLoadCompleted delegateCompleted_ ){
-			DLog.Log( string.Format( "DefaultPlayer::LoadAsync(nativeTextureID_:{0}, path:{1})", nativeTextureID_, relativeFilePathEFromStreamingAssets_ ) );
+		public override void LoadAsync ( int nativeTextureID_, string relativeFilePathFromStreamingAssets_, DelegateOnLoadCompleted delegateCompleted_ ){
+			DLog.Log( string.Format( "DefaultPlayer::LoadAsync(nativeTextureID_:{0}, path:{1})", nativeTextureID_, relativeFilePathFromStreamingAssets_ ) );
 			// Registered before the proxy is called so that a synchronous completion, including
 			// the null-proxy failure below, can find and consume the callback.
 			_loadCompletedDelegateDic.Add( nativeTextureID_, delegateCompleted_ );
@@ -54,11 +54,11 @@ namespace RalneRia.MovieTexture{
 		/// <summary>
 		/// Converts the enum to int so both back ends hand callers the same delegate signature.
 		/// </summary>
-		private void _HandleOnPlayCompleted( int nativeTexutreID_, AbstractMovieTextureComponent.CompletedType playCompletedType_ ){
+		private void _HandleOnPlayCompleted( int nativeTextureID_, AbstractMovieTextureComponent.CompletedType playCompletedType_ ){
 			DelegateOnPlayCompleted dele = null;
-			if( _playCompletedDelegateDic.TryGetValue( nativeTexutreID_, out dele ) ){
-				_playCompletedDelegateDic.Remove( nativeTexutreID_ );
-				dele( nativeTexutreID_, (int)playCompletedType_ );
+			if( _playCompletedDelegateDic.TryGetValue( nativeTextureID_, out dele ) ){
+				_playCompletedDelegateDic.Remove( nativeTextureID_ );
+				dele( nativeTextureID_, (int)playCompletedType_ );
 			}
 		}
 		

@@ -65,10 +65,10 @@ namespace RalneRia.MovieTexture {
 		/// <summary>
 		/// The native side is handed the full path under StreamingAssets. One pending load per ID.
 		/// </summary>
-		public override void LoadAsync( int nativeTextureID_, string relativeFilePathEFromStreamingAssets_, DelegateOnLoadCompleted delegateCompleted_ ){
-			DLog.Log( string.Format( "IOSPlayer::LoadAsync(nativeTextureID_:{0}, path:{1})", nativeTextureID_, relativeFilePathEFromStreamingAssets_ ) );
+		public override void LoadAsync( int nativeTextureID_, string relativeFilePathFromStreamingAssets_, DelegateOnLoadCompleted delegateCompleted_ ){
+			DLog.Log( string.Format( "IOSPlayer::LoadAsync(nativeTextureID_:{0}, path:{1})", nativeTextureID_, relativeFilePathFromStreamingAssets_ ) );
 			_loadCompletedDelegateDic.Add( nativeTextureID_, delegateCompleted_ );
-			_MovieTexture_LoadAsync( nativeTextureID_, Path.Combine( Application.streamingAssetsPath, relativeFilePathEFromStreamingAssets_ ) );
+			_MovieTexture_LoadAsync( nativeTextureID_, Path.Combine( Application.streamingAssetsPath, relativeFilePathFromStreamingAssets_ ) );
 		}
 
 		public override void Play( int nativeTextureID_, DelegateOnPlayCompleted delegateCompleted_ ){
